@@ -180,4 +180,15 @@ namespace Pelnelin
             }
         }
     }
+
+    public static class TransformExtentions
+    {
+        /// <summary>
+        /// Moves the transform to xy in world space and keeps its z.
+        /// </summary>
+        public static void SetXY(this Transform t, Vector2 xy)
+        {
+            t.position = new Vector3(xy.x, xy.y, t.position.z);
+        }
+    }
 }

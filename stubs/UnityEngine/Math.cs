@@ -346,27 +346,19 @@ namespace UnityEngine
             get
             {
                 double qx = x, qy = y, qz = z, qw = w;
-                double m12 = 2 * (qy * qz - qw * qx);
-                double ex, ey, ez;
-                if (m12 < 0.9999999 && m12 > -0.9999999)
-                {
-                    ex = Math.Asin(-m12);
-                    ey = Math.Atan2(2 * (qx * qz + qw * qy), 1 - 2 * (qx * qx + qy * qy));
-                    ez = Math.Atan2(2 * (qx * qy + qw * qz), 1 - 2 * (qx * qx + qz * qz));
-                }
-                else
-                {
-                    ex = m12 < 0 ? Math.PI / 2 : -Math.PI / 2;
-                    ey = Math.Atan2(-2 * (qx * qz - qw * qy), 1 - 2 * (qy * qy + qz * qz));
-                    ez = 0;
-                }
+                double m12 = 2 * (qy * qz - qw * qx), m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz);
+                double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
+                float ex = (float)(Math.Atan2(-m12, cosX) * 180.0 / Math.PI);
+                float ez = cosX > 1e-7 ? (float)(Math.Atan2(m10, m11) * 180.0 / Math.PI) : 0f; // gimbal lock: z = 0
+                // y is what remains once x and z are taken off; stays exact near gimbal lock.
+                Quaternion r = this * Inverse(Euler(ex, 0f, ez));
+                float ey = (float)(2 * Math.Atan2(r.w < 0f ? -r.y : r.y, Math.Abs(r.w)) * 180.0 / Math.PI);
                 return new Vector3(MakePositive(ex), MakePositive(ey), MakePositive(ez));
             }
         }
 
-        static float MakePositive(double radians)
+        static float MakePositive(float deg)
         {
-            float deg = (float)(radians * 180.0 / Math.PI);
             const float negativeFlip = -0.0001f * Mathf.Rad2Deg;
             if (deg < negativeFlip)
                 deg += 360f;
