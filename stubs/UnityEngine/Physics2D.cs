@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
+    [Serializable]
     public struct LayerMask
     {
         // Project settings: the host names the layers through Engine.SetLayerName.
