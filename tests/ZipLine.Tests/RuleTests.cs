@@ -1,0 +1,282 @@
+namespace ZipLine.Tests
+{
+    using System.Linq;
+    using System.Reflection;
+    using UnityEngine;
+    using UnityEngine.UI;
+    using Xunit;
+    using Object = UnityEngine.Object;
+
+    /// <summary>The rules the levels rest on, checked on the real level scenes through the game's own classes.</summary>
+    public class RuleTests : GameTest
+    {
+        const LevelListData.Type ZipLine = LevelListData.Type.ZipLine;
+
+        [Fact]
+        public void RopeWrapsAndUnwrapsTheRockCornersAndARefusedMoveLeavesItAsItWas()
+        {
+            Level(1);
+            var rope = Object.FindObjectOfType<Player>().rope;
+            Vector2 anchor = rope.ropeData.nodes[0], low = new Vector2(6, -1), high = new Vector2(8, -1);
+            Assert.True(rope.ropeMover.MoveRope(new Vector2(4, -3)));
+            // The sweep wraps the rock's near corner, but the leg from it still cuts the rock.
+            Assert.False(rope.ropeMover.MoveRope(new Vector2(10, 2)));
+            AssertRope(rope, new Vector2(4, -3), anchor);
+            Assert.True(rope.ropeMover.MoveRope(new Vector2(11, -3)));
+            AssertRope(rope, new Vector2(11, -3), anchor);
+            Assert.True(rope.ropeMover.MoveRope(new Vector2(15, -0.3f)));
+            AssertRope(rope, new Vector2(15, -0.3f), anchor, low, high);
+            // From the last corner into the rock: refused, both corners kept with their sides.
+            Assert.False(rope.ropeMover.MoveRope(new Vector2(7, 2)));
+            AssertRope(rope, new Vector2(15, -0.3f), anchor, low, high);
+            Assert.True(rope.ropeMover.MoveRope(new Vector2(12, -1.5f)));
+            AssertRope(rope, new Vector2(12, -1.5f), anchor, low);
+            Assert.True(rope.ropeMover.MoveRope(new Vector2(11, -3)));
+            AssertRope(rope, new Vector2(11, -3), anchor);
+            rope.ropeMover.MoveRope(new Vector2(15, -0.3f));
+            rope.SetupRope(anchor, new Vector2(1, -0.3f));
+            AssertRope(rope, new Vector2(1, -0.3f), anchor);
+        }
+
+        [Fact]
+        public void EverySentDudeArrivesAndCountsLettingGoPausesAndSendingCompletesOnceAfterTheLast()
+        {
+            var level = Level(0);
+            Play("wait 3"); // the tutorial finger hooks the middle cabin
+            var sending = Get<DudeSendingSystem>(level, "dudeSendingSystem");
+            var points = Get<CheckPointSystem>(level, "checkPointSystem");
+            var dudes = Object.FindObjectOfType<DudeController>().dudes;
+            var middle = points.targetCheckPoint;
+            Assert.Equal(CheckPoint.Type.CheckPoint, middle.type);
+            int fired = 0, arrivedWhenFired = -1;
+            sending.SendingComplete += () => { fired++; arrivedWhenFired = middle.arrivedDudeNumber; };
+
+            Play("down 3 -5;wait 0.2;up;wait 1.5");
+            int sent = dudes.Count(d => d.pathFollower.targetCheckPoint == middle);
+            Assert.InRange(sent, 1, 9);
+            Assert.Equal(sent, middle.arrivedDudeNumber);
+            Assert.True(sending.sending);
+            Assert.Equal(0, fired);
+            Assert.Same(points.checkPointStart, points.currentCheckPoint);
+
+            Play("down 3 -5;wait 2;up;wait 1");
+            Assert.Equal(1, fired);
+            Assert.Equal(10, arrivedWhenFired);
+            Assert.Equal(10, dudes.Count);
+            Assert.False(sending.sending);
+            Assert.Same(middle, points.currentCheckPoint);
+        }
+
+        [Fact]
+        public void ADudeInAKillerZoneIsKilledOnceAndDropsItsPartWithADeathSound()
+        {
+            Level(2);
+            var controller = Object.FindObjectOfType<DudeController>();
+            var dude = controller.dudes.First.Value;
+            var part = dude.dudeDetachablePart;
+            var type = dude.view.DudeType;
+            dude.transform.position = new Vector2(13.6f, -0.9f); // the spikes
+            Play("wait 0.1");
+            Assert.True(dude == null);
+            Assert.Equal(29, controller.dudes.Count);
+            Assert.Null(part.transform.parent);
+            Assert.True(part.gameObject.activeSelf);
+            Assert.Equal(type.dudeColor, part.spriteRenderer.color);
+            Assert.True(part.audioSource.isPlaying);
+            Assert.Contains(part.audioSource.clip, type.deathSounds);
+
+            var other = controller.dudes.First.Value;
+            controller.KillDude(other);
+            controller.KillDude(other);
+            controller.KillDude(null);
+            Assert.Equal(28, controller.dudes.Count);
+            Assert.True(other.killed);
+        }
+
+        [Fact]
+        public void CoinsCommitAtACheckpointComeBackOnRestartsAndStayHiddenAfterHideCoins()
+        {
+            var system = Get<CoinSystem>(Level(1), "coinSystem");
+            var coins = Get<Coin[]>(system, "coins");
+            Assert.Equal(3, coins.Length);
+            Pick(system, coins[0]);
+            system.CheckPointReached();
+            Pick(system, coins[1]);
+            system.Step(0); // a hidden coin is not counted again
+            Assert.Equal(2, system.NumberOfCollectedCoins);
+            Assert.Equal(1.1f, coins[1].GetComponent<AudioSource>().pitch, 3);
+            AssertHidden(coins, true, true, false);
+
+            system.ResetToCheckpoint();
+            Assert.Equal(1, system.NumberOfCollectedCoins);
+            AssertHidden(coins, true, false, false);
+            Assert.False(coins[1].picked);
+
+            system.Reset();
+            Assert.Equal(0, system.NumberOfCollectedCoins);
+            AssertHidden(coins, false, false, false);
+            Pick(system, coins[0]);
+            system.ResetToCheckpoint(); // Reset dropped the commit too
+            Assert.Equal(0, system.NumberOfCollectedCoins);
+            AssertHidden(coins, false, false, false);
+
+            system.HideCoins();
+            system.Reset();
+            AssertHidden(coins, true, true, true);
+            Pick(system, coins[2]);
+            Assert.Equal(0, system.NumberOfCollectedCoins);
+        }
+
+        [Fact]
+        public void APowerUpHandsOutItsDudesWhoRideTheRouteOnAndArriveAndResetRearmsIt()
+        {
+            var level = Level(1);
+            var power = Object.FindObjectOfType<ExtraDudePowerUp>();
+            var system = Get<ExtraDudePowerUpSystem>(level, "extraDudePowerUpSystem");
+            var views = Get<StandingDudeView[]>(power, "views");
+            var trigger = power.GetComponent<BoxCollider2D>();
+            var middle = Get<CheckPointSystem>(level, "checkPointSystem").checkPoints.Single(c => c.type == CheckPoint.Type.CheckPoint);
+            var dudes = Object.FindObjectOfType<DudeController>().dudes;
+            var rider = dudes.Last.Value;
+            rider.pathFollower.Setup(middle, new[] { new Vector2(8, -1), new Vector2(14, 0) }, new Vector2(13, 0.3f), 10);
+            rider.pathFollower.currentIdx = 1;
+
+            System.Action trip = () => typeof(ExtraDudePowerUp).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(power, new object[] { rider.GetComponent<Collider2D>() });
+
+            Assert.Null(power.GetDudeType());
+            trip();
+            Assert.False(trigger.enabled);
+            for (int i = 0; i < power.nDudes; i++)
+            {
+                Assert.NotNull(power.GetDudeType());
+            }
+            Assert.Null(power.GetDudeType());
+            Assert.All(views, v => Assert.False(v.gameObject.activeSelf));
+            system.Reset();
+            Assert.True(trigger.enabled);
+            Assert.All(views, v => Assert.True(v.gameObject.activeSelf));
+            Assert.Null(power.GetDudeType());
+
+            // Through the physics: the riders leave from where the rider met the power-up and follow its route.
+            rider.transform.position = power.transform.position;
+            Play("wait 1.5");
+            Assert.Equal(20, dudes.Count);
+            Assert.Equal(10, middle.arrivedDudeNumber);
+            Assert.All(dudes.Skip(10), d => Assert.Equal(new Vector2(13, 0.3f), (Vector2)d.transform.position));
+            system.CheckPointReached();
+            system.ResetToCheckpoint(middle);
+            Assert.False(trigger.enabled);
+            system.Reset();
+            Assert.True(trigger.enabled);
+            trip();
+            power.GetDudeType();
+            system.ResetToCheckpoint(middle); // Reset dropped the commit: re-armed, riders not handed out dropped
+            Assert.True(trigger.enabled);
+            Assert.Null(power.GetDudeType());
+            Assert.All(views, v => Assert.True(v.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void StarsFollowTheSurvivorsAtEachThresholdAndBelowOneStarTheLevelFailsOnce()
+        {
+            var level = Level(2); // 30 dudes; 15, 10 and 5 for three, two and one stars
+            var dudes = Object.FindObjectOfType<DudeController>();
+            var state = Get<LevelState>(level, "levelState");
+            var ui = Object.FindObjectOfType<GameUIController>();
+            foreach (var (n, stars) in new[] { (30, 3), (15, 3), (14, 2), (10, 2), (9, 1), (5, 1), (4, 0) })
+            {
+                while (dudes.dudes.Count > n)
+                {
+                    dudes.KillDude(dudes.dudes.First.Value);
+                }
+                Engine.Frame(1 / 60f);
+                Assert.Equal(stars, state.nStars);
+                Assert.Equal(stars, Get<Image[]>(ui, "stars").Count(s => s.sprite.name == "star-on"));
+                Assert.Equal(n / 30f, Get<Image>(ui, "starBar").fillAmount, 3);
+                Assert.Equal(stars == 0, state.missionFailed);
+            }
+            Play("wait 0.1");
+            Assert.Single(Object.FindObjectsOfType<GameOverPopup>());
+        }
+
+        [Fact]
+        public void AFirstClearPadsAndAddsAllStarsAndAReplayAddsOnlyTheImprovement()
+        {
+            Start();
+            Assert.Equal(0, LevelDataManager.GetLastUnlockedLevelNo(ZipLine));
+            Assert.False(LevelDataManager.IsLevelCompleted(ZipLine, 0));
+            LevelDataManager.LevelComplete(ZipLine, 1, 2);
+            AssertStars(2, 0, 2);
+            Assert.True(LevelDataManager.IsLevelCompleted(ZipLine, 0));
+            Assert.True(LevelDataManager.IsLevelCompleted(ZipLine, 1));
+            Assert.False(LevelDataManager.IsLevelCompleted(ZipLine, 2));
+            Assert.Equal(2, LevelDataManager.GetLastUnlockedLevelNo(ZipLine));
+            LevelDataManager.LevelComplete(ZipLine, 0, 1);
+            AssertStars(3, 1, 2);
+            LevelDataManager.LevelComplete(ZipLine, 1, 3);
+            LevelDataManager.LevelComplete(ZipLine, 1, 1);
+            LevelDataManager.LevelComplete(ZipLine, 0, 0);
+            AssertStars(4, 1, 3);
+            Assert.Equal(0, LevelDataManager.GetStarNumber(ZipLine, 2));
+            Assert.Equal(LevelDataManager.GetLevelData(ZipLine, 2), LevelDataManager.GetLastUnlockedLevelData(ZipLine));
+        }
+
+        [Theory]
+        [InlineData("{\"Longs\":{\"star\":99},\"IntLists\":{\"0\":[3,1,2]}}", 6)]
+        [InlineData("{\"Ints\":{\"install_version\":1},\"Longs\":{\"star\":4},\"IntLists\":{\"0\":[3,1,2]}}", 4)]
+        public void PreloadRebuildsTheStarTotalOfAnOldSaveOnly(string save, int stars)
+        {
+            Start(save);
+            Play("wait 0.1");
+            Assert.Equal(stars, CurrencyManager.StarNumber);
+            Assert.Contains("\"star\":" + stars, Saved);
+            Assert.Contains("\"install_version\":1", Saved);
+        }
+
+        /// <summary>Starts the game, opens the main menu, then loads level no (0 is Level1).</summary>
+        LevelController Level(int no)
+        {
+            Start();
+            Play("wait 1.6");
+            CustomSceneManager.LoadMission(LevelDataManager.GetLevelData(ZipLine, no));
+            Play("wait 0.1");
+            return Object.FindObjectOfType<LevelController>();
+        }
+
+        static T Get<T>(object o, string field)
+        {
+            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        /// <summary>The rope's end and nodes; its wrapped corners (and only they) processed with one side each.</summary>
+        static void AssertRope(Rope rope, Vector2 end, params Vector2[] nodes)
+        {
+            Assert.Equal(end, rope.ropeData.end);
+            Assert.Equal(nodes, rope.ropeData.nodes);
+            for (int id = 0; id < 4; id++)
+            {
+                bool wrapped = rope.ropeData.ids.Contains(id);
+                Assert.Equal(wrapped, rope.nodeList.GetNode(id).processed);
+                Assert.Equal(wrapped ? 1 : 0, rope.nodeList.GetNode(id).normals.Count);
+            }
+        }
+
+        static void Pick(CoinSystem system, Coin coin)
+        {
+            coin.picked = true;
+            system.Step(0);
+        }
+
+        static void AssertHidden(Coin[] coins, params bool[] hidden)
+        {
+            Assert.Equal(hidden, coins.Select(c => c.IsHidden));
+        }
+
+        static void AssertStars(long total, params int[] best)
+        {
+            Assert.Equal(total, CurrencyManager.StarNumber);
+            Assert.Equal(best, Enumerable.Range(0, best.Length).Select(i => LevelDataManager.GetStarNumber(ZipLine, i)));
+        }
+    }
+}
