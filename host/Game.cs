@@ -30,6 +30,8 @@ public static class Game
         Scenes.Register();
         Levels.Register();
         SceneManager.LoadScene("Preload");
+        // The player opens its first scene before any time passes.
+        Engine.Frame(0f);
     }
 
     public static void Run(TextReader input, TextWriter output)
