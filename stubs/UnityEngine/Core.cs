@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -33,7 +32,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -42,17 +40,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, instantiateInWorldSpace);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
-        {
-            var clone = (T)Engine.Clone(original, parent, true);
-            var t = clone is GameObject g ? g.transform : (clone as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return clone;
-        }
 
         public static T FindObjectOfType<T>() where T : Object { return Engine.Find<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find<T>().ToArray(); }
@@ -67,7 +54,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
@@ -87,7 +73,6 @@ namespace UnityEngine
         {
             get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public Scene scene { get { return kept ? new Scene("DontDestroyOnLoad") : SceneManager.GetActiveScene(); } }
 
         public void SetActive(bool value)
         {
@@ -96,8 +81,6 @@ namespace UnityEngine
             active = value;
             Engine.HierarchyActivityChanged(this, was);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -113,10 +96,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -138,14 +117,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -170,9 +143,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.root == routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -181,7 +151,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 localPos;
         internal Quaternion localRot = Quaternion.identity;
@@ -192,12 +162,9 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
         {
@@ -209,11 +176,8 @@ namespace UnityEngine
             get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -226,14 +190,7 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public void Translate(Vector3 delta) { localPos += localRot * delta; }
-        public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform) return;
@@ -254,12 +211,6 @@ namespace UnityEngine
             }
             Engine.HierarchyActivityChanged(go, was);
         }
-        public void SetAsLastSibling()
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
-        }
 
         internal virtual void CopyFrom(Transform other)
         {
@@ -277,7 +228,6 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Rect rect { get { return new Rect(-sizeDelta / 2f, sizeDelta); } }
         internal override void CopyFrom(Transform other)
         {
             base.CopyFrom(other);
@@ -289,7 +239,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waiting;
         internal int resumeFrame;
@@ -302,7 +251,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -324,18 +272,12 @@ namespace UnityEngine
             }
         }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
 
     public static class Time
     {
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -355,31 +297,21 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
     }
 
     public static class Resources
     {
         public static Object Load(string path) { return Engine.resources.TryGetValue(path, out var o) ? o : null; }
-        public static T Load<T>(string path) where T : Object
-        {
-            var o = Load(path);
-            return o as T ?? (o as GameObject)?.GetComponent<T>();
-        }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace, Mouse0, Mouse1, A, D, R, S, W }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape }
+    public enum TouchPhase { Began, Ended }
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -392,7 +324,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
@@ -403,8 +334,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
@@ -417,7 +347,6 @@ namespace UnityEngine
     {
         public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 
     /// <summary>The stand-in's player: scenes, assets, the loop and input, driven by the start program.</summary>
@@ -520,9 +449,8 @@ namespace UnityEngine
             Time.deltaTime = frameDelta;
             RunStarts();
             Broadcast("Update");
-            ResumeCoroutines(w => !(w is WaitForFixedUpdate || w is WaitForEndOfFrame));
+            ResumeCoroutines(w => !(w is WaitForFixedUpdate));
             Broadcast("LateUpdate");
-            ResumeCoroutines(w => w is WaitForEndOfFrame);
             ProcessDestroys();
             if (pendingScene != null)
             {
@@ -919,7 +847,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -982,7 +910,7 @@ namespace UnityEngine
                 if (y is Coroutine other && other.done) continue;
                 c.waiting = y;
                 c.waitStart = Time.time;
-                c.resumeFrame = y is WaitForFixedUpdate || y is WaitForEndOfFrame ? Time.frameCount : Time.frameCount + 1;
+                c.resumeFrame = y is WaitForFixedUpdate ? Time.frameCount : Time.frameCount + 1;
                 return;
             }
         }

@@ -17,15 +17,13 @@ namespace UnityEngine
             ResetLayers();
         }
 
-        public int value { get => m_Mask; set => m_Mask = value; }
+        public int value { get => m_Mask; }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
         public static int NameToLayer(string layerName) =>
             string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(LayerNames, layerName);
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? LayerNames[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {
@@ -56,7 +54,7 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Offset;
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
+        public Vector2 offset { get => m_Offset; }
 
         // World AABB; z from the transform, no depth.
         public Bounds bounds
@@ -68,8 +66,6 @@ namespace UnityEngine
                     new Vector3(s.max.x - s.min.x, s.max.y - s.min.y, 0f));
             }
         }
-
-        public bool OverlapPoint(Vector2 point) => WorldShape().Touches(point, 0f);
 
         internal abstract ColliderShape WorldShape();
     }
@@ -108,10 +104,6 @@ namespace UnityEngine
             { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
 
         public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = (Vector2[])value.Clone(); }
-        public int pathCount => 1;
-
-        public Vector2[] GetPath(int index) => points;
-        public void SetPath(int index, Vector2[] points) => this.points = points;
 
         internal override ColliderShape WorldShape() => new ColliderShape(transform, offset, m_Points);
     }
@@ -120,12 +112,7 @@ namespace UnityEngine
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -143,14 +130,6 @@ namespace UnityEngine
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction,
             float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             Cast(origin, radius, direction, distance, layerMask);
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            foreach (Collider2D c in Colliders(layerMask))
-                if ((queriesHitTriggers || !c.isTrigger) && c.WorldShape().Touches(point, 0f))
-                    return c;
-            return null;
-        }
 
         // Calls OnTriggerEnter2D on both objects of every trigger pair that starts to overlap.
         public static bool Simulate(float step)
@@ -210,23 +189,18 @@ namespace UnityEngine
                     continue;
                 ColliderShape s = c.WorldShape();
                 float t;
-                Vector2 point, normal;
+                Vector2 point;
                 if (s.Touches(origin, radius))
                 {
                     if (!queriesStartInColliders)
                         continue;
                     t = 0f;
                     point = origin;
-                    normal = -d;
                 }
                 else
-                    t = s.Cast(origin, radius, d, out point, out normal);
+                    t = s.Cast(origin, radius, d, out point, out _);
                 if (t >= 0f && t <= distance && ((object)hit.collider == null || t < hit.distance))
-                    hit = new RaycastHit2D
-                    {
-                        collider = c, point = point, normal = normal, distance = t,
-                        fraction = distance > 0f ? t / distance : 0f
-                    };
+                    hit = new RaycastHit2D { collider = c, point = point, distance = t };
             }
             return hit;
         }

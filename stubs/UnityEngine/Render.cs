@@ -16,11 +16,9 @@ namespace UnityEngine
     {
         [SerializeField] float size = 5f;
         [SerializeField] bool ortho = true;
-        [SerializeField] Color background;
 
         public float orthographicSize { get { return size; } set { size = value; } }
         public bool orthographic { get { return ortho; } set { ortho = value; } }
-        public Color backgroundColor { get { return background; } set { background = value; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public static Camera main
@@ -96,7 +94,6 @@ namespace UnityEngine
         [SerializeField] Vector3[] points = new Vector3[0];
         [SerializeField] Color start = Color.white, end = Color.white;
         [SerializeField] bool world = true, loops;
-        [SerializeField] float width = 0.1f;
 
         public int positionCount
         {
@@ -109,7 +106,6 @@ namespace UnityEngine
         public Color endColor { get { return end; } set { end = value; } }
         public bool useWorldSpace { get { return world; } set { world = value; } }
         public bool loop { get { return loops; } set { loops = value; } }
-        public float widthMultiplier { get { return width; } set { width = value; } }
     }
 
     public sealed class AudioClip : Object
@@ -125,14 +121,13 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] AudioClip audioClip;
-        [SerializeField] float audioPitch = 1f, audioVolume = 1f;
+        [SerializeField] float audioPitch = 1f;
         [SerializeField] bool looping;
         bool playing;
         float startTime;
 
         public AudioClip clip { get { return audioClip; } set { audioClip = value; } }
         public float pitch { get { return audioPitch; } set { audioPitch = value; } }
-        public float volume { get { return audioVolume; } set { audioVolume = value; } }
         public bool loop { get { return looping; } set { looping = value; } }
 
         /// <summary>Playing until stopped, or until the clip has run its length at this pitch.</summary>
@@ -152,13 +147,7 @@ namespace UnityEngine
         public void Stop() { playing = false; }
     }
 
-    public sealed class ParticleSystem : Component
-    {
-        bool playing;
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-    }
+    public sealed class ParticleSystem : Component { }
 
     public static class Gizmos
     {

@@ -2,7 +2,6 @@
 // images, texts and the event system. Nothing is laid out or drawn; a button is clicked through onClick.
 using System;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -24,7 +23,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled }
         [SerializeField] Sprite spriteAsset;
         [SerializeField] float fill = 1f;
         [SerializeField] Type imageType;
@@ -45,8 +44,6 @@ namespace UnityEngine.UI
         {
             readonly List<Action> listeners = new List<Action>();
             public void AddListener(Action call) { listeners.Add(call); }
-            public void RemoveListener(Action call) { listeners.Remove(call); }
-            public void RemoveAllListeners() { listeners.Clear(); }
             public void Invoke()
             {
                 foreach (var call in listeners.ToArray()) call();
@@ -60,21 +57,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public int pointerId { get; set; } = -1;
-    }
+    public class PointerEventData { }
 
     /// <summary>UI has no screen rectangles here, so no pointer is ever over a UI object.</summary>
     public class EventSystem : MonoBehaviour
