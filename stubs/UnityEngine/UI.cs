@@ -60,7 +60,10 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public class PointerEventData { }
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem) { }
+    }
 
     /// <summary>UI has no screen rectangles here, so no pointer is ever over a UI object.</summary>
     public class EventSystem : MonoBehaviour

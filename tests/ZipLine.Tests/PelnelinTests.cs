@@ -9,6 +9,7 @@ namespace ZipLine.Tests
     using System.Reflection;
     using Pelnelin;
     using UnityEngine;
+    using UnityEngine.EventSystems;
     using UnityEngine.SceneManagement;
     using UnityEngine.UI;
     using Xunit;
@@ -319,6 +320,19 @@ namespace ZipLine.Tests
             Assert.NotSame(first, second);
             Assert.Same(parent, second.transform.parent);
             Assert.Equal(2, parent.childCount);
+        }
+
+        [Fact]
+        public void ControllerButtonIsDownWhilePressedAndShrinksItsIcon()
+        {
+            var button = new GameObject("Gas", typeof(RectTransform)).AddComponent<ControllerButton>();
+            button.buttonIcon = button.gameObject.AddComponent<Image>();
+            ((IPointerDownHandler)button).OnPointerDown(new PointerEventData(EventSystem.current));
+            Assert.True(button.Down);
+            Assert.Equal(0.9f, button.transform.localScale.x, 3);
+            ((IPointerUpHandler)button).OnPointerUp(new PointerEventData(EventSystem.current));
+            Assert.False(button.Down);
+            Assert.Equal(1f, button.transform.localScale.x, 3);
         }
 
         static Runner NewRunner()
