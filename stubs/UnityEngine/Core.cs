@@ -450,7 +450,6 @@ namespace UnityEngine
             RunStarts();
             Broadcast("Update");
             ResumeCoroutines(w => !(w is WaitForFixedUpdate));
-            Broadcast("LateUpdate");
             ProcessDestroys();
             if (pendingScene != null)
             {
