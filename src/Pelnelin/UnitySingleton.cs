@@ -65,15 +65,7 @@ namespace Pelnelin
         private static T Create()
         {
             var attribute = (UnitySingletonAttribute)System.Attribute.GetCustomAttribute(typeof(T), typeof(UnitySingletonAttribute));
-            if (attribute == null)
-            {
-                throw new System.InvalidOperationException(typeof(T).Name + " has no UnitySingleton attribute");
-            }
             var prefab = Resources.Load(attribute.resourcesLoadPath) as GameObject;
-            if (prefab == null)
-            {
-                throw new System.InvalidOperationException("No Resources prefab \"" + attribute.resourcesLoadPath + "\" for " + typeof(T).Name);
-            }
             T created = Instantiate(prefab).GetComponent<T>();
             if (!attribute.destroyOnLoad)
             {
