@@ -21,24 +21,9 @@ namespace Pelnelin
             return x == other.x && y == other.y;
         }
 
-        public override bool Equals(object obj)
-        {
-            return obj is DalIndex other && Equals(other);
-        }
-
         public override int GetHashCode()
         {
             return HashCode.Combine(x, y);
-        }
-
-        public static bool operator ==(DalIndex a, DalIndex b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(DalIndex a, DalIndex b)
-        {
-            return !a.Equals(b);
         }
     }
 }

@@ -14,13 +14,11 @@ namespace Pelnelin
             LoadedFromResources
         }
 
-        public readonly Type type;
         public readonly bool destroyOnLoad;
         public readonly string resourcesLoadPath;
 
         public UnitySingletonAttribute(Type type, bool destroyOnLoad, string resourcesLoadPath)
         {
-            this.type = type;
             this.destroyOnLoad = destroyOnLoad;
             this.resourcesLoadPath = resourcesLoadPath;
         }
@@ -41,12 +39,7 @@ namespace Pelnelin
                 // A destroyed instance compares equal to null.
                 if (instance == null)
                 {
-                    // Finds the new object when its own Awake asks during Instantiate.
-                    instance = FindObjectOfType<T>();
-                    if (instance == null)
-                    {
-                        instance = Create();
-                    }
+                    instance = Create();
                 }
                 return instance;
             }

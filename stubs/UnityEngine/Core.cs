@@ -29,7 +29,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return serial; }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
@@ -38,8 +37,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.kept = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
 
         public static T FindObjectOfType<T>() where T : Object { return Engine.Find<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find<T>().ToArray(); }
@@ -60,10 +59,6 @@ namespace UnityEngine
             this.name = name;
             Engine.Attach(this, components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
             Engine.Created(this);
-            foreach (var type in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
-            }
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
@@ -97,17 +92,17 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var result = new List<T>();
-            Collect(this, includeInactive, result);
+            Collect(this, result);
             return result.ToArray();
         }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> result)
+        static void Collect<T>(GameObject go, List<T> result)
         {
-            if (!includeInactive && !go.active) return;
+            if (!go.active) return;
             result.AddRange(go.components.OfType<T>());
-            foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, result);
+            foreach (var child in go.transform.children) Collect(child.gameObject, result);
         }
     }
 
@@ -357,7 +352,7 @@ namespace UnityEngine
         static readonly List<GameObject> live = new List<GameObject>();
         static List<GameObject> loading;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<KeyValuePair<GameObject, float>> destroyQueue = new List<KeyValuePair<GameObject, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
@@ -526,7 +521,6 @@ namespace UnityEngine
 
         internal static IEnumerable<T> Find<T>() where T : Object
         {
-            if (typeof(T) == typeof(GameObject)) return live.Where(g => g.activeInHierarchy).Cast<T>().ToList();
             return live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
         }
 
@@ -556,19 +550,6 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
-            }
-            if (type == typeof(RectTransform))
-            {
-                var rect = new RectTransform();
-                var old = go.transform;
-                rect.CopyFrom(old);
-                rect.go = go;
-                go.components[0] = rect;
-                rect.parentTransform = old.parentTransform;
-                rect.children.AddRange(old.children);
-                foreach (var child in rect.children) child.parentTransform = rect;
-                if (old.parentTransform != null) old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = rect;
-                return rect;
             }
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(go, c);
@@ -644,7 +625,7 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            if (!(obj is null)) destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+            if (!(obj is null)) destroyQueue.Add(new KeyValuePair<GameObject, float>((GameObject)obj, Time.time + delay));
         }
 
         static void ProcessDestroys()
@@ -654,45 +635,22 @@ namespace UnityEngine
             foreach (var e in due) DestroyNow(e.Key);
         }
 
-        internal static void DestroyNow(Object obj)
+        static void DestroyNow(GameObject go)
         {
-            if (obj is null || obj.destroyed) return;
-            if (obj is GameObject go)
+            if (go.destroyed) return;
+            var all = Hierarchy(go).ToList();
+            if (go.activeInHierarchy && Alive(go))
             {
-                var all = Hierarchy(go).ToList();
-                if (go.activeInHierarchy && Alive(go))
-                {
-                    foreach (var b in all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Sleep(b);
-                }
-                foreach (var b in all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
-                {
-                    if (b.awoken && Alive(b.go)) Send(b, "OnDestroy");
-                }
-                go.transform.parent?.children.Remove(go.transform);
-                foreach (var g in all)
-                {
-                    g.destroyed = true;
-                    foreach (var c in g.components) c.destroyed = true;
-                    live.Remove(g);
-                }
-                StopCoroutines(c => c.owner.destroyed);
+                foreach (var b in all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Sleep(b);
             }
-            else if (obj is Component c)
+            go.transform.parent?.children.Remove(go.transform);
+            foreach (var g in all)
             {
-                if (c is Transform) throw new InvalidOperationException("Can't destroy a Transform.");
-                if (c is MonoBehaviour b)
-                {
-                    Sleep(b);
-                    if (b.awoken) Send(b, "OnDestroy");
-                    StopCoroutines(x => x.owner == b);
-                }
-                c.destroyed = true;
-                c.go.components.Remove(c);
+                g.destroyed = true;
+                foreach (var c in g.components) c.destroyed = true;
+                live.Remove(g);
             }
-            else
-            {
-                obj.destroyed = true;
-            }
+            StopCoroutines(c => c.owner.destroyed);
         }
 
         static void SwitchScene(string name)
@@ -702,10 +660,6 @@ namespace UnityEngine
             loading = new List<GameObject>();
             scenes[name]();
             var built = loading;
-            foreach (var go in built)
-            {
-                foreach (var c in go.components) FillEmpty(c);
-            }
             loading = null;
             foreach (var go in built.Where(g => g.transform.parent == null || !built.Contains(g.transform.root.gameObject)).ToList())
             {
@@ -715,17 +669,10 @@ namespace UnityEngine
 
         // ---- Instantiate: copies serialized fields the way Unity does ----
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                CopyFields(so, copy, new Dictionary<object, object>());
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
-            var sourceRoot = original as GameObject ?? ((Component)original).gameObject;
+            var sourceRoot = (GameObject)original;
             var map = new Dictionary<object, object>();
             bool wasLoading = loading != null;
             var created = new List<GameObject>();
@@ -739,7 +686,7 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
             }
             root.name = sourceRoot.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, worldSpace);
+            if (parent != null) root.transform.SetParent(parent, false);
             if (!wasLoading && !root.isAsset) Activate(root);
             return (Object)map[original];
         }
@@ -828,18 +775,6 @@ namespace UnityEngine
             var obj = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, obj, map);
             return obj;
-        }
-
-        // A scene's objects come out of the scene file with empty arrays, lists and strings, not null.
-        static void FillEmpty(Component c)
-        {
-            foreach (var f in SerializedFields(c.GetType()))
-            {
-                if (f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType || f.FieldType == typeof(string)))
-                {
-                    f.SetValue(c, CopyValue(null, f.FieldType, null));
-                }
-            }
         }
 
         // ---- coroutines ----

@@ -1,15 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): vector, rotation, colour and curve math, as Unity computes it.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    static class Fmt
-    {
-        public static string F(float f, string format) => f.ToString(format, CultureInfo.InvariantCulture.NumberFormat);
-    }
-
     [Serializable]
     public struct Vector2 : IEquatable<Vector2>
     {
@@ -81,7 +75,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector2 v && Equals(v);
         public bool Equals(Vector2 other) => x == other.x && y == other.y;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-        public override string ToString() => "(" + Fmt.F(x, "F2") + ", " + Fmt.F(y, "F2") + ")";
     }
 
     [Serializable]
@@ -135,10 +128,8 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector3 v && Equals(v);
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
-        public override string ToString() => "(" + Fmt.F(x, "F2") + ", " + Fmt.F(y, "F2") + ", " + Fmt.F(z, "F2") + ")";
     }
 
-    [Serializable]
     public struct Quaternion
     {
         public float x;
@@ -282,9 +273,6 @@ namespace UnityEngine
 
         public override int GetHashCode() =>
             r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-
-        public override string ToString() =>
-            "RGBA(" + Fmt.F(r, "F3") + ", " + Fmt.F(g, "F3") + ", " + Fmt.F(b, "F3") + ", " + Fmt.F(a, "F3") + ")";
     }
 
     [Serializable]
@@ -315,7 +303,6 @@ namespace UnityEngine
         }
     }
 
-    [Serializable]
     public struct Bounds
     {
         Vector3 m_Center, m_Extents;
@@ -393,15 +380,12 @@ namespace UnityEngine
         }
     }
 
-    [Serializable]
     public struct Keyframe
     {
         public float time;
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
@@ -460,8 +444,6 @@ namespace UnityEngine
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent),
                 new Keyframe(timeEnd, valueEnd, tangent, 0f));

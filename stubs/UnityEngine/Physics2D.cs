@@ -51,10 +51,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         [SerializeField] private bool m_IsTrigger;
-        [SerializeField] private Vector2 m_Offset;
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Vector2 offset { get => m_Offset; }
 
         // World AABB; z from the transform, no depth.
         public Bounds bounds
@@ -79,7 +77,7 @@ namespace UnityEngine
         internal override ColliderShape WorldShape()
         {
             float x = m_Size.x * 0.5f, y = m_Size.y * 0.5f;
-            return new ColliderShape(transform, offset,
+            return new ColliderShape(transform,
                 new[] { new Vector2(-x, -y), new Vector2(x, -y), new Vector2(x, y), new Vector2(-x, y) });
         }
     }
@@ -93,7 +91,7 @@ namespace UnityEngine
         internal override ColliderShape WorldShape()
         {
             Vector3 scale = transform.lossyScale;
-            return new ColliderShape(transform.TransformPoint(offset), m_Radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y)));
+            return new ColliderShape(transform.position, m_Radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y)));
         }
     }
 
@@ -105,7 +103,7 @@ namespace UnityEngine
 
         public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = (Vector2[])value.Clone(); }
 
-        internal override ColliderShape WorldShape() => new ColliderShape(transform, offset, m_Points);
+        internal override ColliderShape WorldShape() => new ColliderShape(transform, m_Points);
     }
 
     public struct RaycastHit2D
@@ -117,18 +115,13 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5;
-        public static bool queriesStartInColliders = true;
-        public static bool queriesHitTriggers = true;
-
         // Pairs with a trigger that overlapped at the last Simulate.
         private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>(new PairComparer());
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers) => Cast(origin, 0f, direction, distance, layerMask);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
+            Cast(origin, 0f, direction, distance, layerMask);
 
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction,
-            float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) =>
             Cast(origin, radius, direction, distance, layerMask);
 
         // Calls OnTriggerEnter2D on both objects of every trigger pair that starts to overlap.
@@ -185,15 +178,11 @@ namespace UnityEngine
             var hit = new RaycastHit2D();
             foreach (Collider2D c in Colliders(layerMask))
             {
-                if (c.isTrigger && !queriesHitTriggers)
-                    continue;
                 ColliderShape s = c.WorldShape();
                 float t;
                 Vector2 point;
                 if (s.Touches(origin, radius))
                 {
-                    if (!queriesStartInColliders)
-                        continue;
                     t = 0f;
                     point = origin;
                 }
@@ -224,14 +213,14 @@ namespace UnityEngine
         internal readonly float radius;
         internal readonly Vector2 min, max;
 
-        internal ColliderShape(Transform t, Vector2 offset, Vector2[] local)
+        internal ColliderShape(Transform t, Vector2[] local)
         {
             points = new Vector2[local.Length];
             min = new Vector2(float.PositiveInfinity, float.PositiveInfinity);
             max = -min;
             for (int i = 0; i < local.Length; i++)
             {
-                Vector2 p = t.TransformPoint(local[i] + offset);
+                Vector2 p = t.TransformPoint(local[i]);
                 points[i] = p;
                 min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
                 max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));

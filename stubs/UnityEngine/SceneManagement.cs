@@ -17,9 +17,5 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Serialization
 {
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute : System.Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { }
-    }
+    public sealed class FormerlySerializedAsAttribute : System.Attribute { }
 }
