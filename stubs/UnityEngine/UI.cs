@@ -65,7 +65,9 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
     }
 
-    /// <summary>UI has no screen rectangles here, so no pointer is ever over a UI object.</summary>
+    /// <summary>A pointer is over a UI object when it lies in the rect of an active, enabled Image on an active
+    /// canvas. A canvas spans the screen with its centre at the middle, so a screen point maps to the canvas
+    /// by its size; rects are centred on their transform, as the UI positions are.</summary>
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
@@ -74,7 +76,21 @@ namespace UnityEngine.EventSystems
         {
             if (current == this) current = null;
         }
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
+        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
+        // There are no touches here: every pointer is the mouse.
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            float x = Input.mousePosition.x / Screen.width - 0.5f, y = Input.mousePosition.y / Screen.height - 0.5f;
+            foreach (var image in FindObjectsOfType<UI.Image>())
+            {
+                var canvas = image.gameObject.GetComponentInParent<Canvas>();
+                if (!image.isActiveAndEnabled || canvas == null || !canvas.isActiveAndEnabled) continue;
+                var size = ((RectTransform)canvas.transform).sizeDelta;
+                var local = image.transform.InverseTransformPoint(canvas.transform.TransformPoint(new Vector2(x * size.x, y * size.y)));
+                var half = image.rectTransform.sizeDelta * 0.5f;
+                if (Mathf.Abs(local.x) <= half.x && Mathf.Abs(local.y) <= half.y) return true;
+            }
+            return false;
+        }
     }
 }

@@ -2,6 +2,7 @@ namespace ZipLine.Tests
 {
     using System;
     using System.IO;
+    using System.Reflection;
     using UnityEngine;
 
     /// <summary>Starts the game as the host does, with its save in a fresh folder, and plays typed commands.</summary>
@@ -37,5 +38,11 @@ namespace ZipLine.Tests
         }
 
         protected string Saved { get { return File.ReadAllText(Path.Combine(dataPath, "save.json")); } }
+
+        /// <summary>A field of a game object that the game keeps to itself.</summary>
+        protected static T Get<T>(object o, string field)
+        {
+            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace ZipLine.Tests
             string loader = null;
             var log = Logged(() =>
             {
-                Start("{\"IntLists\":{\"0\":[3,2]},\"Longs\":{\"coin\":7}}");
+                Start("{\"IntLists\":{\"0\":[3,2]},\"Longs\":{\"coin\":7,\"star\":99}}");
                 loader = Play("wait 1.4;show");
             });
             Assert.StartsWith("scene Preload", loader);
@@ -110,6 +110,7 @@ namespace ZipLine.Tests
             Assert.StartsWith("scene Level1", show);
             Assert.NotNull(Line(show, "LoadingPopup(Clone)"));
             Assert.Null(Line(Play("wait 0.1;show Loading"), "LoadingPopup"));
+            Assert.Contains("audio music 1.00", Assert.Single(Lines(Play("show SoundManager"), "SoundManager")));
         }
 
         [Fact]
@@ -131,6 +132,12 @@ namespace ZipLine.Tests
         {
             Start();
             Play(Menu + ";tap PlayButton;wait 3");
+            var level = UnityEngine.Object.FindObjectOfType<LevelController>();
+            var middle = Get<CheckPointSystem>(level, "checkPointSystem").targetCheckPoint;
+            int completes = 0, arrivedAtComplete = -1;
+            Get<DudeSendingSystem>(level, "dudeSendingSystem").SendingComplete += () => { completes++; arrivedAtComplete = middle.arrivedDudeNumber; };
+            // A press on the pause button's spot is the UI's, not the level's.
+            Assert.All(Dudes(Play("down -6.1 5.1;wait 0.5;up;wait 0.1;show")), d => Assert.InRange(X(d), -1.1f, 1.3f));
             var show = Play("down 3 -5;wait 0.3;show");
             Assert.Contains("audio dude-exit", Line(show, "Start"));
             Assert.Contains(Dudes(show), d => d.Contains("-slide"));
@@ -140,13 +147,16 @@ namespace ZipLine.Tests
             Assert.InRange(waiting, 1, 8);
             Assert.Equal(10, waiting + over);
             Assert.Equal("(5.00, -1.00)", Pos(show, "Main Camera"));
+            Assert.Equal(0, completes);
 
             show = Play("down 3 -5;wait 2;up;wait 1;show");
+            Assert.Equal(1, completes);
+            Assert.Equal(10, arrivedAtComplete);
             Assert.Equal(10, Dudes(show).Count(d => X(d) > 8 && d.Contains("-wait")));
             Assert.Equal("(15.00, -3.00)", Pos(show, "Main Camera"));
             Assert.Equal("line #FFFFFFFF (11.20, -1.70) (11.00, -2.30)", Rope(show));
             Assert.Null(Line(show, "LevelCompletePopup"));
-            show = Play("down 11 -2.3;wait 0.1;move 21 -4.3;wait 0.1;up;wait 0.1;down 15 3;wait 2;up;wait 1;show");
+            show = Play("down 11 -2.3;wait 0.1;move 21 -4.3;wait 0.1;up;wait 0.1;down 15 1;wait 2;up;wait 1;show");
             Assert.NotNull(Line(show, "LevelCompletePopup(Clone)"));
             Assert.Equal(10, Dudes(show).Count(d => X(d) > 18));
         }
@@ -155,6 +165,9 @@ namespace ZipLine.Tests
         public void HazardsKillTheDudesThatTouchThemAndEachDropsItsPartWithADeathSound()
         {
             Level(2);
+            // Each dude type has its own colour and its sex's screams.
+            var sexOf = Dudes(Play("show Dude")).Select(l => Regex.Match(l, @"dude-(\w+)-\d-wait (#\w{8})"))
+                .GroupBy(m => m.Groups[2].Value).ToDictionary(g => g.Key, g => g.First().Groups[1].Value);
             var parts = Watch("down 1 -0.3;wait 0.1;move 16 0;wait 0.1;up;wait 0.1;down 5 5", 10);
             Play("up;wait 0.1;tap RestartFromCheckPointButton;wait 0.5");
             parts += Watch("down 1 -0.3;wait 0.1;move 15.5 0.8;wait 0.1;up;wait 0.1;down 5 5", 10);
@@ -162,7 +175,13 @@ namespace ZipLine.Tests
             Play("up;wait 0.1;tap RestartFromCheckPointButton;wait 0.5");
             parts += Watch("down 17 -0.3;wait 0.1;move 32 0;wait 0.1;up;wait 0.1;down 20 5", 10);
             var lines = Lines(parts, "DudePart");
-            Assert.All(lines, l => Assert.Matches(@"sprite dude-part #\w{8} audio scream-(male|female)-\d", l));
+            Assert.All(lines, l =>
+            {
+                var m = Regex.Match(l, @"sprite dude-part (#\w{8}) audio scream-(\w+)-\d");
+                Assert.Equal(sexOf[m.Groups[1].Value], m.Groups[2].Value);
+            });
+            // The shooter's arrows go back to the pool and are shot again.
+            Assert.InRange(Engine.LiveObjects.Count(g => g.name == "Arrow(Clone)"), 1, 3);
             // Spikes, arrows, patrol saw, periodic fence, rotating laser, drop saw, steady fence.
             foreach (var x in new[] { 13.6f, 5f, 10f, 21f, 25f, 28f, 29.8f })
             {
@@ -204,12 +223,21 @@ namespace ZipLine.Tests
             Assert.Equal(new[] { -225f, -125f, -25f }, new[] { "Star1", "Star2", "Star3" }.Select(s => X(Line(show, s))));
             Assert.EndsWith("fill 0.90", Line(show, "StarBar"));
             Assert.Equal(3, Lines(show, "Star").Count(l => l.Contains("star-on")));
+            var dudes = UnityEngine.Object.FindObjectOfType<DudeController>();
+            foreach (var (alive, stars) in new[] { (15, 3), (14, 2), (10, 2), (9, 1) })
+            {
+                while (dudes.dudes.Count > alive) dudes.KillDude(dudes.dudes.First.Value);
+                show = Play("wait 0.1;show Star");
+                Assert.Equal(alive, Fill(Line(show, "StarBar")));
+                Assert.Equal(stars, Lines(show, "Star").Count(l => l.Contains("star-on")));
+            }
+            Play("tap RestartButton;wait 0.1;tap RestartFromCheckPointButton;wait 0.5");
             var seen = Watch("down 17 -0.3;wait 0.1;move 32 0;wait 0.1;up;wait 0.1;down 20 5", 16, "Star", 0.25f)
                 .Split("scene ").Skip(1).Select(s => (fill: Fill(Line(s, "StarBar")), stars: Lines(s, "Star").Count(l => l.Contains("star-on")))).ToList();
             Assert.All(seen, s => Assert.Equal(s.fill >= 15 ? 3 : s.fill >= 10 ? 2 : s.fill >= 5 ? 1 : 0, s.stars));
             Assert.Equal(new[] { 3, 2, 1, 0 }, seen.Select(s => s.stars).Distinct());
             show = Play("up;wait 0.1;show");
-            Assert.NotNull(Line(show, "GameOverPopup(Clone)"));
+            Assert.Single(Lines(show, "GameOverPopup(Clone)"));
             Assert.Contains("audio level-failed", Line(show, "SoundManager"));
             show = Play("tap RestartFromCheckPointButton;wait 0.5;show");
             Assert.Null(Line(show, "GameOverPopup"));
@@ -242,9 +270,10 @@ namespace ZipLine.Tests
             var show = Play("tap PauseButton;show");
             Assert.NotNull(Line(show, "PausePopup(Clone)"));
             Assert.EndsWith("text \"LEVEL #2\"", Line(show, "LevelNameText"));
-            show = Play("down 1 -0.3;wait 0.1;move 5 -3;wait 0.5;up;wait 0.1;show") + Play("show PatrolSaw");
+            var saw = Pos(Play("show PatrolSaw"), "PatrolSaw");
+            show = Play("down 1 -0.3;wait 0.1;move 5 -3;wait 0.5;up;wait 0.1;show");
             Assert.Equal("(1.00, -0.30)", Pos(show, "Hook"));
-            Assert.Single(Lines(show, "PatrolSaw").Select(l => Pos(l, "PatrolSaw")).Distinct());
+            Assert.Equal(saw, Pos(show, "PatrolSaw"));
             show = Play("tap ResumeButton;wait 0.5;show");
             Assert.Null(Line(show, "PausePopup"));
             Assert.NotEqual(Pos(show, "PatrolSaw"), Pos(Play("wait 0.1;show PatrolSaw"), "PatrolSaw"));
@@ -302,7 +331,7 @@ namespace ZipLine.Tests
             var log = Logged(() =>
             {
                 Start();
-                Play(Menu + ";tap PlayButton;wait 3;down 3 -5;wait 2;up;wait 2.5;down 11 -2.3;wait 0.1;move 21 -4.3;wait 0.1;up;wait 0.1;down 15 3;wait 2;up;wait 1");
+                Play(Menu + ";tap PlayButton;wait 3;down 3 -5;wait 2;up;wait 2.5;down 11 -2.3;wait 0.1;move 21 -4.3;wait 0.1;up;wait 0.1;down 15 1;wait 2;up;wait 1");
             });
             Assert.Contains("[Facebook] level_start 0", log);
             Assert.Contains("[Firebase] level_start 0", log);

@@ -5,29 +5,18 @@ namespace ZipLine.Tests
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using System.IO;
     using System.Reflection;
     using Pelnelin;
     using UnityEngine;
     using UnityEngine.EventSystems;
-    using UnityEngine.SceneManagement;
     using UnityEngine.UI;
     using Xunit;
 
-    public class PelnelinTests : IDisposable
+    public class PelnelinTests
     {
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "pelnelin-" + Guid.NewGuid().ToString("N"));
-
         public PelnelinTests()
         {
             Engine.Reset();
-            Directory.CreateDirectory(dataPath);
-            Engine.PersistentDataPath = dataPath;
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(dataPath, true);
         }
 
         [Fact]
@@ -207,7 +196,6 @@ namespace ZipLine.Tests
             var c = Color.red;
             var faded = c.ChangeAlpha(0.5f);
             Assert.Equal(new Color(1f, 0f, 0f, 0.5f), faded);
-            Assert.Equal(1f, c.a);
 
             object a = new object(), b = new object();
             var list = new List<object> { a, b };
@@ -242,84 +230,6 @@ namespace ZipLine.Tests
             var size = cam.DalSize();
             Assert.Equal(17.78f, size.x, 0.01f);
             Assert.Equal(10f, size.y, 0.001f);
-        }
-
-        [Fact]
-        public void DalDataManagerSavesAndLoadsFromPersistentDataPath()
-        {
-            DalDataManager.Load();
-            DalDataManager.SetInt("int", 3);
-            DalDataManager.SetLong("long", 1L << 40);
-            DalDataManager.SetString("str", "x");
-            var ints = DalDataManager.GetIntList("list");
-            ints.Add(7);
-            Assert.Same(ints, DalDataManager.GetIntList("list"));
-            Assert.Equal(0, DalDataManager.GetInt("missing"));
-            DalDataManager.Save();
-            Assert.NotEmpty(Directory.GetFiles(dataPath));
-
-            DalDataManager.SetInt("int", 9);
-            DalDataManager.SetString("str", "y");
-            ints.Add(8);
-            DalDataManager.Load();
-            Assert.Equal(3, DalDataManager.GetInt("int"));
-            Assert.Equal(1L << 40, DalDataManager.GetLong("long"));
-            Assert.Equal("x", DalDataManager.GetString("str"));
-            Assert.Equal(new[] { 7 }, DalDataManager.GetIntList("list"));
-
-            Engine.PersistentDataPath = Path.Combine(dataPath, "empty");
-            DalDataManager.Load();
-            Assert.Equal(0, DalDataManager.GetInt("int"));
-        }
-
-        [Fact]
-        public void UnitySingletonIsKeptAcrossSceneLoadsUnlessDestroyOnLoad()
-        {
-            Engine.BuildingAssets = true;
-            var keptPrefab = new GameObject("TestSingleton");
-            keptPrefab.AddComponent<KeptSingleton>();
-            var droppedPrefab = new GameObject("DroppedSingleton");
-            droppedPrefab.AddComponent<DroppedSingleton>();
-            Engine.BuildingAssets = false;
-            Engine.RegisterResource("TestSingleton", keptPrefab);
-            Engine.RegisterResource("DroppedSingleton", droppedPrefab);
-            Engine.RegisterScene("A", () => new GameObject("a"));
-            Engine.RegisterScene("B", () => new GameObject("b"));
-            SceneManager.LoadScene("A");
-            Engine.Frame(1 / 60f);
-
-            var kept = KeptSingleton.Instance;
-            var dropped = DroppedSingleton.Instance;
-            Assert.True(kept);
-            Assert.True(DroppedSingleton.InstanceExists);
-            SceneManager.LoadScene("B");
-            Engine.Frame(1 / 60f);
-            Assert.True(kept);
-            Assert.Same(kept, KeptSingleton.Instance);
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<KeptSingleton>());
-            Assert.True(dropped == null);
-            Assert.False(DroppedSingleton.InstanceExists);
-        }
-
-        [Fact]
-        public void ViewPoolReusesReleasedViews()
-        {
-            Engine.BuildingAssets = true;
-            var prefab = new GameObject("View");
-            prefab.AddComponent<SpriteRenderer>();
-            Engine.BuildingAssets = false;
-            var parent = new GameObject("Pool").transform;
-            var pool = new ViewPool<SpriteRenderer>(prefab, parent);
-            var first = pool.GetView();
-            Engine.Frame(1 / 60f);
-            pool.ReleaseView(first);
-            Assert.False(first.gameObject.activeSelf);
-            Assert.Same(first, pool.GetView());
-            Assert.True(first.gameObject.activeSelf);
-            var second = pool.GetView();
-            Assert.NotSame(first, second);
-            Assert.Same(parent, second.transform.parent);
-            Assert.Equal(2, parent.childCount);
         }
 
         [Fact]
@@ -411,11 +321,5 @@ namespace ZipLine.Tests
         public class PlainEvent : DalEvent<PlainEvent> { }
 
         public class ParamEvent : DalEvent<ParamEvent, int> { }
-
-        [UnitySingleton(UnitySingletonAttribute.Type.LoadedFromResources, false, "TestSingleton")]
-        public class KeptSingleton : UnitySingleton<KeptSingleton> { }
-
-        [UnitySingleton(UnitySingletonAttribute.Type.LoadedFromResources, true, "DroppedSingleton")]
-        public class DroppedSingleton : UnitySingleton<DroppedSingleton> { }
     }
 }

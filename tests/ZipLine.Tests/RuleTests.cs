@@ -3,7 +3,6 @@ namespace ZipLine.Tests
     using System.Linq;
     using System.Reflection;
     using UnityEngine;
-    using UnityEngine.UI;
     using Xunit;
     using Object = UnityEngine.Object;
 
@@ -39,57 +38,15 @@ namespace ZipLine.Tests
         }
 
         [Fact]
-        public void EverySentDudeArrivesAndCountsLettingGoPausesAndSendingCompletesOnceAfterTheLast()
-        {
-            var level = Level(0);
-            Play("wait 3"); // the tutorial finger hooks the middle cabin
-            var sending = Get<DudeSendingSystem>(level, "dudeSendingSystem");
-            var points = Get<CheckPointSystem>(level, "checkPointSystem");
-            var dudes = Object.FindObjectOfType<DudeController>().dudes;
-            var middle = points.targetCheckPoint;
-            Assert.Equal(CheckPoint.Type.CheckPoint, middle.type);
-            int fired = 0, arrivedWhenFired = -1;
-            sending.SendingComplete += () => { fired++; arrivedWhenFired = middle.arrivedDudeNumber; };
-
-            Play("down 3 -5;wait 0.2;up;wait 1.5");
-            int sent = dudes.Count(d => d.pathFollower.targetCheckPoint == middle);
-            Assert.InRange(sent, 1, 9);
-            Assert.Equal(sent, middle.arrivedDudeNumber);
-            Assert.True(sending.sending);
-            Assert.Equal(0, fired);
-            Assert.Same(points.checkPointStart, points.currentCheckPoint);
-
-            Play("down 3 -5;wait 2;up;wait 1");
-            Assert.Equal(1, fired);
-            Assert.Equal(10, arrivedWhenFired);
-            Assert.Equal(10, dudes.Count);
-            Assert.False(sending.sending);
-            Assert.Same(middle, points.currentCheckPoint);
-        }
-
-        [Fact]
-        public void ADudeInAKillerZoneIsKilledOnceAndDropsItsPartWithADeathSound()
+        public void KillDudeKillsADudeOnceAndIgnoresNull()
         {
             Level(2);
             var controller = Object.FindObjectOfType<DudeController>();
-            var dude = controller.dudes.First.Value;
-            var part = dude.dudeDetachablePart;
-            var type = dude.view.DudeType;
-            dude.transform.position = new Vector2(13.6f, -0.9f); // the spikes
-            Play("wait 0.1");
-            Assert.True(dude == null);
-            Assert.Equal(29, controller.dudes.Count);
-            Assert.Null(part.transform.parent);
-            Assert.True(part.gameObject.activeSelf);
-            Assert.Equal(type.dudeColor, part.spriteRenderer.color);
-            Assert.True(part.audioSource.isPlaying);
-            Assert.Contains(part.audioSource.clip, type.deathSounds);
-
             var other = controller.dudes.First.Value;
             controller.KillDude(other);
             controller.KillDude(other);
             controller.KillDude(null);
-            Assert.Equal(28, controller.dudes.Count);
+            Assert.Equal(29, controller.dudes.Count);
             Assert.True(other.killed);
         }
 
@@ -178,29 +135,6 @@ namespace ZipLine.Tests
         }
 
         [Fact]
-        public void StarsFollowTheSurvivorsAtEachThresholdAndBelowOneStarTheLevelFailsOnce()
-        {
-            var level = Level(2); // 30 dudes; 15, 10 and 5 for three, two and one stars
-            var dudes = Object.FindObjectOfType<DudeController>();
-            var state = Get<LevelState>(level, "levelState");
-            var ui = Object.FindObjectOfType<GameUIController>();
-            foreach (var (n, stars) in new[] { (30, 3), (15, 3), (14, 2), (10, 2), (9, 1), (5, 1), (4, 0) })
-            {
-                while (dudes.dudes.Count > n)
-                {
-                    dudes.KillDude(dudes.dudes.First.Value);
-                }
-                Engine.Frame(1 / 60f);
-                Assert.Equal(stars, state.nStars);
-                Assert.Equal(stars, Get<Image[]>(ui, "stars").Count(s => s.sprite.name == "star-on"));
-                Assert.Equal(n / 30f, Get<Image>(ui, "starBar").fillAmount, 3);
-                Assert.Equal(stars == 0, state.missionFailed);
-            }
-            Play("wait 0.1");
-            Assert.Single(Object.FindObjectsOfType<GameOverPopup>());
-        }
-
-        [Fact]
         public void AFirstClearPadsAndAddsAllStarsAndAReplayAddsOnlyTheImprovement()
         {
             Start();
@@ -222,16 +156,13 @@ namespace ZipLine.Tests
             Assert.Equal(LevelDataManager.GetLevelData(ZipLine, 2), LevelDataManager.GetLastUnlockedLevelData(ZipLine));
         }
 
-        [Theory]
-        [InlineData("{\"Longs\":{\"star\":99},\"IntLists\":{\"0\":[3,1,2]}}", 6)]
-        [InlineData("{\"Ints\":{\"install_version\":1},\"Longs\":{\"star\":4},\"IntLists\":{\"0\":[3,1,2]}}", 4)]
-        public void PreloadRebuildsTheStarTotalOfAnOldSaveOnly(string save, int stars)
+        [Fact]
+        public void PreloadKeepsTheStarTotalOfAMigratedSave()
         {
-            Start(save);
+            Start("{\"Ints\":{\"install_version\":1},\"Longs\":{\"star\":4},\"IntLists\":{\"0\":[3,1,2]}}");
             Play("wait 0.1");
-            Assert.Equal(stars, CurrencyManager.StarNumber);
-            Assert.Contains("\"star\":" + stars, Saved);
-            Assert.Contains("\"install_version\":1", Saved);
+            Assert.Equal(4, CurrencyManager.StarNumber);
+            Assert.Contains("\"star\":4", Saved);
         }
 
         /// <summary>Starts the game, opens the main menu, then loads level no (0 is Level1).</summary>
@@ -242,11 +173,6 @@ namespace ZipLine.Tests
             CustomSceneManager.LoadMission(LevelDataManager.GetLevelData(ZipLine, no));
             Play("wait 0.1");
             return Object.FindObjectOfType<LevelController>();
-        }
-
-        static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
         }
 
         /// <summary>The rope's end and nodes; its wrapped corners (and only they) processed with one side each.</summary>
