@@ -1,12 +1,13 @@
 using System;
+using System.Globalization;
 using Pelnelin;
 
 public static class DalTimer
 {
     public static void SetupTimer(string key, DateTime date)
     {
-        // Saved in the current culture's default format, which Convert.ToDateTime parses back.
-        Pelnelin.DalDataManager.SetString(key, date.ToString());
+        // Saved in the invariant culture's format, so a change of language still parses it back.
+        Pelnelin.DalDataManager.SetString(key, date.ToString(CultureInfo.InvariantCulture));
         DalDataManager.Save();
     }
     public static TimeSpan GetRemainingTime(string key)
@@ -15,7 +16,7 @@ public static class DalTimer
         // An unset key reads as already expired.
         if (string.IsNullOrEmpty(str))
             return new TimeSpan(0, 0, 0, 0);
-        DateTime date = Convert.ToDateTime(str);
+        DateTime date = Convert.ToDateTime(str, CultureInfo.InvariantCulture);
         return date.Subtract(DateTime.Now);
     }
 }

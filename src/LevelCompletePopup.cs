@@ -20,7 +20,7 @@ public class LevelCompletePopup : MonoBehaviour
 	/// </summary>
 	public IEnumerator PlayAnimation(int levelNo, int nStars)
 	{
-		levelNoText.text = "LEVEL";
+		levelNoText.text = "LEVEL #" + levelNo;
 
 		for (int i = 0; i < nStars; i++)
 		{

@@ -311,9 +311,9 @@ public class LevelController : MonoBehaviour
         levelState.runSimulation = false;
         levelState.missionCompleted = true;
 
-        // This check runs before LevelComplete, so it tells whether the level was cleared on an
-        // earlier run.
-        if (LevelDataManager.IsLevelCompleted(LevelListData.Type.ZipLine,
+        // This check runs before LevelComplete, so it tells whether this is the level's first
+        // clear.
+        if (!LevelDataManager.IsLevelCompleted(LevelListData.Type.ZipLine,
             CustomSceneManager.CurrentLevelData.LevelNo))
             FacebookSDKManager.TrackLevel(CustomSceneManager.CurrentLevelData.LevelNo);
 
@@ -361,6 +361,7 @@ public class LevelController : MonoBehaviour
         if (levelState.missionCompleted || levelState.missionFailed) return;
 
         SoundManager.PlayerLevelFailed();
+        levelState.runSimulation = false;
         levelState.missionFailed = true;
         var gameOverPopup = Instantiate(gameOverPopupPrefab).GetComponent<GameOverPopup>();
 

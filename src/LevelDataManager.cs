@@ -39,7 +39,7 @@ public class LevelDataManager : UnitySingleton<LevelDataManager>
     public static LevelData GetLastUnlockedLevelData(LevelListData.Type type)
     {
         var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];        
-        return sampleData.levelListData.Levels[sampleData.LastUnlockedLevelNo];
+        return sampleData.levelListData.Levels[Mathf.Min(sampleData.LastUnlockedLevelNo, sampleData.levelListData.Levels.Count - 1)];
     }
     
     public static int GetLastUnlockedLevelNo(LevelListData.Type type)

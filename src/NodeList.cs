@@ -169,11 +169,14 @@ public class NodeList
     {
         HashSet<DalIndex> hashset = new HashSet<DalIndex>();
         List<Vector2> positionList = new List<Vector2>();
+        List<Vector2> normalList = new List<Vector2>();
 
         NodeList nodeList = new NodeList();
         foreach (var shape in shape2Ds)
         {
             positionList.Clear();
+            normalList.Clear();
+            Vector2[] normals = shape.normals;
             for (int i = 0; i < shape.localPoints.Length; i++)
             {
                 Vector2 pos = shape.transform.TransformPoint(shape.localPoints[i]);
@@ -186,9 +189,10 @@ public class NodeList
                 {
                     hashset.Add(key);
                     positionList.Add(pos);
+                    normalList.Add(normals[i]);
                 }
             }
-            nodeList.AddPolygon(positionList, shape.normals);
+            nodeList.AddPolygon(positionList, normalList.ToArray());
         }
         return nodeList;
     }

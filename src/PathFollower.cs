@@ -76,6 +76,7 @@ public class PathFollower : MonoBehaviour
 		Vector2 currentPos = transform.position;
 
 		float remainingDistance = speed * deltaTime;
+		int idleHops = 0;
 
 		// Spend the whole step distance, passing as many way points as it covers: speed 10 over
 		// 0.1 s moves 1 unit, even around corners.
@@ -83,11 +84,11 @@ public class PathFollower : MonoBehaviour
 		{
 			int targetIdx = GetNextIdx (currentIdx);
 			// Loop and Patrol normally fold the index back inside; landing here ends the path and
-			// snaps to the last point.
+			// snaps to the end point reached.
 			if (targetIdx >= wayPoints.Length || targetIdx < 0) 
 			{
 				completed = true;
-                transform.position = wayPoints[wayPoints.Length - 1];
+                transform.position = wayPoints[currentIdx];
                 return;
 			}
 
@@ -106,6 +107,12 @@ public class PathFollower : MonoBehaviour
 				remainingDistance -= distanceToTarget;
 				currentPos = targetPos;
 				currentIdx = targetIdx;
+				// A whole round of way points at one spot covers no distance: stop there.
+				idleHops = distanceToTarget > 0 ? 0 : idleHops + 1;
+				if (idleHops > 2 * wayPoints.Length)
+				{
+					break;
+				}
 			}
 		}
 		transform.position = currentPos;

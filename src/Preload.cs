@@ -32,8 +32,8 @@ public class Preload : MonoBehaviour
             DalDataManager.Save();
         }
 
-        // A timeout of int.MaxValue seconds keeps the screen awake for the session.
-        Screen.sleepTimeout = int.MaxValue;
+        // NeverSleep keeps the screen awake for the session.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         DalDay.Init();
 

@@ -52,6 +52,8 @@ namespace Pelnelin
             if (courotine != null)
             {
                 owner.StopCoroutine(courotine);
+                Executing = false;
+                courotine = null;
                 if (complete)
                 {
                     if (onComplete != null)
@@ -59,6 +61,7 @@ namespace Pelnelin
                         onComplete();
                     }
                 }
+                onComplete = null;
             }
         }
     }

@@ -29,7 +29,7 @@ namespace Pelnelin
             // Only the first touch is read, and presses that start over UI are ignored.
             if (Application.isMobilePlatform)
             {
-                return !IsOnUI(0) && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began;
+                return Input.touchCount > 0 && !IsOnUI(Input.GetTouch(0).fingerId) && Input.GetTouch(0).phase == TouchPhase.Began;
             }
             else
             {

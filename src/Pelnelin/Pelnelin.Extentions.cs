@@ -140,7 +140,11 @@ namespace Pelnelin
             }
             set
             {
-                Current.enabled = value;
+                var e = Current;
+                if (e != null)
+                {
+                    e.enabled = value;
+                }
             }
         }
     }

@@ -306,6 +306,7 @@ namespace UnityEngine
     public enum TouchPhase { Began, Ended }
     public struct Touch
     {
+        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }

@@ -12,6 +12,11 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public sealed class Camera : Behaviour
     {
         [SerializeField] float size = 5f;

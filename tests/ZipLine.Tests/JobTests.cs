@@ -252,6 +252,7 @@ namespace ZipLine.Tests
             Level(2);
             var show = Play(L3Leg1 + ";" + L3Leg2 + ";show");
             Assert.Contains("audio level-complete", Line(show, "SoundManager"));
+            Assert.EndsWith("text \"LEVEL #2\"", Line(show, "LevelNoText"));
             Assert.Equal(new[] { "(-150.00, 50.00)", "(0.00, 80.00)", "(150.00, 50.00)" }, new[] { "Star1", "Star2", "Star3" }.Select(s => Pos(show, s)));
             Assert.Contains("\"star\":9", Saved);
             Assert.Contains("\"0\":[3,3,3]", Saved);
@@ -358,6 +359,20 @@ namespace ZipLine.Tests
             }
             Assert.Contains("[Firebase] level_start 1", log);
             Assert.DoesNotContain("interstitial shown", log);
+
+            // A timer saved under one language still reads under another.
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                DalTimer.SetupTimer("timer", DateTime.Now.AddDays(20));
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.InRange(DalTimer.GetRemainingTime("timer").TotalDays, 19.9, 20);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -381,6 +396,11 @@ namespace ZipLine.Tests
             Assert.EndsWith("line #FFFFFFFF (10.00, -6.00) (10.00, 6.00)", Line(show, "PatrolSaw"));
             Assert.NotEqual(Pos(show, "PatrolSaw"), Pos(Play("wait 0.3;show PatrolSaw"), "PatrolSaw"));
             Assert.EndsWith("(24.00, -1.00) size 8.00", Line(Play(L3Leg1 + ";show Main"), "Main Camera"));
+            // A looping path with its way points at one spot stays there.
+            var saw = UnityEngine.Object.FindObjectsOfType<PathFollower>().Single(f => f.name == "PatrolSaw");
+            saw.movementType = PathFollower.MovementType.Loop;
+            saw.wayPoints = new Vector2[] { saw.transform.position, saw.transform.position };
+            Assert.True(System.Threading.Tasks.Task.Run(() => Play("wait 0.1")).Wait(5000));
         }
 
         /// <summary>Starts with levels before <paramref name="no"/> cleared and plays the last unlocked one.</summary>

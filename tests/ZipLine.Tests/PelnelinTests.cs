@@ -105,7 +105,9 @@ namespace ZipLine.Tests
             Assert.Equal(1, completes);
             tracker.Start(Delay(0.5f), () => completes++);
             tracker.Stop(complete: true);
+            Assert.False(tracker.Executing);
             Assert.Equal(2, completes);
+            tracker.Stop(complete: true);
             Run(1f);
             Assert.Equal(2, completes);
 

@@ -35,6 +35,13 @@ namespace ZipLine.Tests
             rope.ropeMover.MoveRope(new Vector2(15, -0.3f));
             rope.SetupRope(anchor, new Vector2(1, -0.3f));
             AssertRope(rope, new Vector2(1, -0.3f), anchor);
+
+            // Corners an earlier shape holds are skipped; the others keep their own sides.
+            var left = Shape(new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1));
+            var right = Shape(new Vector2(1, 0), new Vector2(2, 0), new Vector2(2, 1), new Vector2(1, 1));
+            var shared = NodeList.CreateNodeList(new[] { left, right });
+            Assert.Equal(right.normals[1], shared.GetNode(4).surfaceNormal);
+            Assert.Equal(right.normals[2], shared.GetNode(5).surfaceNormal);
         }
 
         [Fact]
@@ -154,6 +161,8 @@ namespace ZipLine.Tests
             AssertStars(4, 1, 3);
             Assert.Equal(0, LevelDataManager.GetStarNumber(ZipLine, 2));
             Assert.Equal(LevelDataManager.GetLevelData(ZipLine, 2), LevelDataManager.GetLastUnlockedLevelData(ZipLine));
+            LevelDataManager.LevelComplete(ZipLine, 2, 3);
+            Assert.Equal(LevelDataManager.GetLevelData(ZipLine, 2), LevelDataManager.GetLastUnlockedLevelData(ZipLine));
         }
 
         [Fact]
@@ -186,6 +195,13 @@ namespace ZipLine.Tests
                 Assert.Equal(wrapped, rope.nodeList.GetNode(id).processed);
                 Assert.Equal(wrapped ? 1 : 0, rope.nodeList.GetNode(id).normals.Count);
             }
+        }
+
+        static Shape2D Shape(params Vector2[] points)
+        {
+            var shape = new GameObject("Shape").AddComponent<Shape2D>();
+            shape.localPoints = points;
+            return shape;
         }
 
         static void Pick(CoinSystem system, Coin coin)
