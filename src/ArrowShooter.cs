@@ -7,7 +7,7 @@ public class ArrowShooter : MonoBehaviour
 	public Transform arrowPoint;
 	public Transform spriteTransform;
 	[System.NonSerialized]
-	public bool collidingWidthDude;
+	public bool collidingWithDude;
 	float timer;
 	public float shootPeriod = 1;
 	public bool Shoot{ get; private set; }
@@ -26,10 +26,10 @@ public class ArrowShooter : MonoBehaviour
 		{
 			Shoot = false;
 		}
-		Wait (shootPeriod);
+		UpdateSpriteScale (shootPeriod);
 	}
 
-	void Wait(float duration)
+	void UpdateSpriteScale(float duration)
 	{
 		// Right after a shot curT is near 1, giving scale (0.8, 1.2); it eases back to (1, 1) as
 		// the next shot nears.
@@ -42,7 +42,7 @@ public class ArrowShooter : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D other) 
 	{
-		collidingWidthDude = true;
+		collidingWithDude = true;
 		Dude = other.GetComponent<Dude>();
 	}
 }

@@ -31,10 +31,10 @@ public class ArrowShooterSystem
 				arrows.Add(arrow);
 			}
 
-			if (arrowShooter.collidingWidthDude)
+			if (arrowShooter.collidingWithDude)
 			{
 				dudeController.KillDude(arrowShooter.Dude);
-				arrowShooter.collidingWidthDude = false;
+				arrowShooter.collidingWithDude = false;
 			}
 		}
 

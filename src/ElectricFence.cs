@@ -20,7 +20,7 @@ public class ElectricFence : MonoBehaviour
     public float activePeriodDuration = 0.5f, inactivePeriodDuration = 0.5f;
     private bool active = true;
 
-    public bool CollidingWithPlayer { get; private set; }
+    public bool CollidingWithDude { get; private set; }
     public Dude Dude { get; private set; }
     public bool Active { get { return active; } }
 
@@ -71,8 +71,8 @@ public class ElectricFence : MonoBehaviour
         }
         else
         {
-            // Dude keeps the last hit; only CollidingWithPlayer says whether it is current.
-            CollidingWithPlayer = false;
+            // Dude keeps the last hit; only CollidingWithDude says whether it is current.
+            CollidingWithDude = false;
         }
 
         UpdateLineRenderer(node1.transform.position, node2.transform.position);
@@ -86,7 +86,7 @@ public class ElectricFence : MonoBehaviour
 		Vector2 edgeDirection = node2Pos - node1Pos;
 		// The ray runs from node1 to exactly node2 and only sees dudeMask layers.
 		RaycastHit2D hit = Physics2D.Raycast (node1Pos, edgeDirection.normalized, edgeDirection.magnitude, dudeMask.value);
-		CollidingWithPlayer = hit.collider != null;
+		CollidingWithDude = hit.collider != null;
 
         if(hit.collider != null)
         {

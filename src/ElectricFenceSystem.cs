@@ -16,7 +16,7 @@ public class ElectricFenceSystem
 		foreach (var electricFence in electricFences)
 		{
 			electricFence.Step(deltaTime);
-			if (electricFence.CollidingWithPlayer)
+			if (electricFence.CollidingWithDude)
 			{
 				dudeController.KillDude(electricFence.Dude);
 			}

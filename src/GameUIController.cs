@@ -29,9 +29,9 @@ public class GameUIController : MonoBehaviour
 		this.nDudeMax = nDudeMax;
 		for (int i = 0; i < nDudeStars.Length; i++)
 		{
-			float value1 = nDudeStars[i] / (float)nDudeMax;
+			float starFraction = nDudeStars[i] / (float)nDudeMax;
 			float width = starBar.rectTransform.sizeDelta.x;
-			var pos = new Vector2(value1 * width, 0);
+			var pos = new Vector2(starFraction * width, 0);
 			float starHalfWidth = stars[i].rectTransform.sizeDelta.x / 2;
 			stars[i].rectTransform.anchoredPosition = pos - new Vector2(starHalfWidth, 0);
 		}

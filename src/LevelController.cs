@@ -330,8 +330,8 @@ public class LevelController : MonoBehaviour
     IEnumerator CMissionComplete(int currentLevel, int nStars)
     {
         SoundManager.PlayLevelComplete();
-        var mp = Instantiate(missionCompletePopupPrefab).GetComponent<LevelCompletePopup>();
-        mp.continueButton.onClick.AddListener(() =>
+        var completePopup = Instantiate(missionCompletePopupPrefab).GetComponent<LevelCompletePopup>();
+        completePopup.continueButton.onClick.AddListener(() =>
         {
             var next = currentLevel + 1;
             var numberOfLevels = LevelDataManager.GetNumberOfLevels(LevelListData.Type.ZipLine);
@@ -346,13 +346,13 @@ public class LevelController : MonoBehaviour
             if(AdmobSDKManager.Instance.IsInterTimerCompleted())
                 ShowInter();
         });
-        mp.restartButton.onClick.AddListener(() =>
+        completePopup.restartButton.onClick.AddListener(() =>
         {
-            mp.GetComponent<DalPopup>().Remove();
+            completePopup.GetComponent<DalPopup>().Remove();
             RestartMission();
         });
-        mp.mainMenuButton.onClick.AddListener(CustomSceneManager.LoadMainMenu);
-        yield return mp.PlayAnimation(currentLevel, nStars);
+        completePopup.mainMenuButton.onClick.AddListener(CustomSceneManager.LoadMainMenu);
+        yield return completePopup.PlayAnimation(currentLevel, nStars);
     }
 
 
@@ -360,7 +360,7 @@ public class LevelController : MonoBehaviour
     {
         if (levelState.missionCompleted || levelState.missionFailed) return;
 
-        SoundManager.PlayerLevelFailed();
+        SoundManager.PlayLevelFailed();
         levelState.runSimulation = false;
         levelState.missionFailed = true;
         var gameOverPopup = Instantiate(gameOverPopupPrefab).GetComponent<GameOverPopup>();

@@ -34,11 +34,11 @@ public class NodeList
 
 	public void AddPolygon(List<Vector2> positions, Vector2[] surfaceNormals)
 	{
-		// Append as a closed ring with ids startIndex..count inclusive, e.g. 3 points after 4
+		// Append as a closed ring with ids startIndex..lastIndex inclusive, e.g. 3 points after 4
 		// nodes get ids 4, 5, 6.
 		int startIndex = nodes.Count;
-		int count = positions.Count - 1 + startIndex;
-		for (int i = startIndex; i <= count; i++)
+		int lastIndex = positions.Count - 1 + startIndex;
+		for (int i = startIndex; i <= lastIndex; i++)
 		{
 			Node node = new Node();
 			node.id = i;
@@ -48,11 +48,11 @@ public class NodeList
 			// first.
 			if (prevIndex < startIndex) 
 			{
-				prevIndex = count;
+				prevIndex = lastIndex;
 			}
 
 			int nextIndex = i + 1;
-			if (nextIndex > count) 
+			if (nextIndex > lastIndex) 
 			{
 				nextIndex = startIndex;
 			}
@@ -70,7 +70,7 @@ public class NodeList
     {
 
         int resultIdx = -1;
-        float minDot = float.MaxValue, minMag = float.MaxValue;
+        float minAngle = float.MaxValue, minMag = float.MaxValue;
 
         // find the longest side
         float dist1 = (t1 - t2).sqrMagnitude, dist2 = (t1 - t3).sqrMagnitude, dist3 = (t2 - t3).sqrMagnitude;
@@ -115,20 +115,20 @@ public class NodeList
 
                 // Cheap reject before the containment test: keep only nodes within the longest
                 // side's length of its midpoint, both compared squared.
-                float whDist = (node.pos - targetPos).sqrMagnitude;
+                float nodeDist = (node.pos - targetPos).sqrMagnitude;
 
-                if (whDist < targetDist && GameMath.DoesTriangleContains(t1, t2, t3, node.pos))
+                if (nodeDist < targetDist && GameMath.DoesTriangleContains(t1, t2, t3, node.pos))
                 {
-                    float dot = GameMath.AngleBetweenLineAndPoint(t1, t2, node.pos);
+                    float angle = GameMath.AngleBetweenLineAndPoint(t1, t2, node.pos);
                     float mag = (node.pos - t1).magnitude;
 
 
                     // Prefer the smallest angle from side t1-t2; on a tie take the node nearer t1.
                     // The && binds tighter than the ||.
-                    if ((dot < minDot) || Mathf.Abs(dot - minDot) < Mathf.Epsilon && mag < minMag)
+                    if ((angle < minAngle) || Mathf.Abs(angle - minAngle) < Mathf.Epsilon && mag < minMag)
                     {
                         resultIdx = node.id;
-                        minDot = dot;
+                        minAngle = angle;
                         minMag = mag;
                     }
                 }

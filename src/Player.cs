@@ -145,8 +145,8 @@ public class Player : MonoBehaviour
         {
             Vector2 dir = path[i + 1] - path[i];
             Debug.DrawLine(path[i], path[i + 1], Color.red, 5);
-            RaycastHit2D node = Physics2D.Raycast(path[i], dir, dir.magnitude, shapeMask.value);
-            if (node.collider != null)
+            RaycastHit2D hit = Physics2D.Raycast(path[i], dir, dir.magnitude, shapeMask.value);
+            if (hit.collider != null)
             {
                 return false;
             }
@@ -172,10 +172,10 @@ public class Player : MonoBehaviour
         return false;
     }
 
-    public void SetRopeState(RopeStateMachine.RopeState ropeRopeState)
+    public void SetRopeState(RopeStateMachine.RopeState ropeState)
     {
 
-        switch (ropeRopeState)
+        switch (ropeState)
         {
             case RopeStateMachine.RopeState.CanMove:
                 // The hook gets the state colour at 75% alpha, the rope gets it at full; unlisted

@@ -53,7 +53,7 @@ public class SoundManager : UnitySingleton<SoundManager>
 		PlaySfx(Instance.levelCompleteClip);
 	}
 
-	public static void PlayerLevelFailed()
+	public static void PlayLevelFailed()
 	{
 		PlaySfx(Instance.levelFailedClip);
 	}

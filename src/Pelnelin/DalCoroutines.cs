@@ -80,9 +80,9 @@ namespace Pelnelin
         /// <summary>
         /// Waits scaled time, so it stalls while timeScale is 0.
         /// </summary>
-        public static IEnumerator CallDelayed(float delayRealTime, System.Action func)
+        public static IEnumerator CallDelayed(float delay, System.Action func)
         {
-            yield return new WaitForSeconds(delayRealTime);
+            yield return new WaitForSeconds(delay);
             func();
         }
 
