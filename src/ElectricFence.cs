@@ -113,7 +113,7 @@ public class ElectricFence : MonoBehaviour
 		// the line flickers.
 		for (int i = 1; i < count - 1; i++) 
 		{
-			float time = (float)i / (float)(count - 1);
+			float time = (float)i / (count - 1);
 			Vector2 position = Vector2.Lerp (startPos, endPos, time);
 			position += direction * Random.Range (-0.1f, 0.1f);
 			lineRenderer.SetPosition (i, position);

@@ -79,8 +79,7 @@ public class ExtraDudePowerUp : MonoBehaviour
 		DudeCounter--;
 		views[DudeCounter].gameObject.SetActive(false);
 
-		var dudeType = dudeTypes[DudeCounter];
-		return dudeType;
+		return dudeTypes[DudeCounter];
 	}
 
 	/// <summary>

@@ -267,8 +267,7 @@ public class LevelController : MonoBehaviour
                 input = playerController.ReadInput();
             }
 
-            var hookPosition = (Vector2) player.hookTransform.transform.position;
-            player.rope.UpdateLineRenderer(hookPosition);
+            player.rope.UpdateLineRenderer(player.hookTransform.position);
         }
 
         // Stars are recomputed every frame, even when paused, and dropping below the one-star
@@ -317,8 +316,7 @@ public class LevelController : MonoBehaviour
             CustomSceneManager.CurrentLevelData.LevelNo))
             FacebookSDKManager.TrackLevel(CustomSceneManager.CurrentLevelData.LevelNo);
 
-        var currentLevelData = CustomSceneManager.CurrentLevelData;
-        var currentLevel = currentLevelData.LevelNo;
+        var currentLevel = CustomSceneManager.CurrentLevelData.LevelNo;
 
         // Stars are recorded before the save, so the popup and saved progress agree.
         LevelDataManager.LevelComplete(LevelListData.Type.ZipLine, currentLevel, levelState.nStars);

@@ -14,14 +14,13 @@ public class LevelDataManager : UnitySingleton<LevelDataManager>
         foreach (var levelListData in this.levelListDatas)
         {
             // Each level type must appear once; a duplicate throws in Dictionary.Add.
-            var item=new MapItem(levelListData.SerializationId, levelListData);
-            levelListTable.Add(levelListData.LevelType,item);
+            levelListTable.Add(levelListData.LevelType, new MapItem(levelListData.SerializationId, levelListData));
         }
     }
 
     public static void LevelComplete(LevelListData.Type type, int levelNo, int nStars)
     {
-        var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];        sampleData.UpdateStarNumber(levelNo,nStars);
+        UnitySingleton<LevelDataManager>.Instance.levelListTable[type].UpdateStarNumber(levelNo,nStars);
     }
 
     public static bool IsLevelCompleted(LevelListData.Type type, int levelNo)
@@ -32,37 +31,34 @@ public class LevelDataManager : UnitySingleton<LevelDataManager>
     
     public static LevelData GetLevelData(LevelListData.Type type, int levelNo)
     {
-        var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];        
-        return sampleData.levelListData.Levels[levelNo];
+        return UnitySingleton<LevelDataManager>.Instance.levelListTable[type].levelListData.Levels[levelNo];
     }
 
     public static LevelData GetLastUnlockedLevelData(LevelListData.Type type)
     {
-        var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];        
-        return sampleData.levelListData.Levels[Mathf.Min(sampleData.LastUnlockedLevelNo, sampleData.levelListData.Levels.Count - 1)];
+        var item = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];        
+        return item.levelListData.Levels[Mathf.Min(item.LastUnlockedLevelNo, item.levelListData.Levels.Count - 1)];
     }
     
     public static int GetLastUnlockedLevelNo(LevelListData.Type type)
     {
-        var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];
-        return sampleData.LastUnlockedLevelNo;
+        return UnitySingleton<LevelDataManager>.Instance.levelListTable[type].LastUnlockedLevelNo;
     }
 
     public static int GetStarNumber(LevelListData.Type type, int levelNo)
     {
-        var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];
-        if (sampleData.StarNumbers.Count <= levelNo)
+        var item = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];
+        if (item.StarNumbers.Count <= levelNo)
         {
             return 0;
         }
 
-        return sampleData.StarNumbers[levelNo];
+        return item.StarNumbers[levelNo];
     }
 
     public static int GetNumberOfLevels(LevelListData.Type type)
     {
-        var sampleData = UnitySingleton<LevelDataManager>.Instance.levelListTable[type];
-        return sampleData.levelListData.Levels.Count;
+        return UnitySingleton<LevelDataManager>.Instance.levelListTable[type].levelListData.Levels.Count;
     }
     
     class MapItem

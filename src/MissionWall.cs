@@ -9,7 +9,7 @@ public class MissionWall : MonoBehaviour
     /// Only the position is transformed; the size ignores scale and rotation.
     /// </summary>
     public Rect WorldBounds =>
-        new Rect((Vector2) transform.TransformPoint(missionBounds.position), missionBounds.size);
+        new Rect(transform.TransformPoint(missionBounds.position), missionBounds.size);
 
     public GameObject missionCompleteArrow;
     public GameObject playerBlock;

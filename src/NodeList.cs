@@ -146,8 +146,7 @@ public class NodeList
 		// also show in the original.
 		nodeList.AddRange (nodes);
 
-		NodeList nList = new NodeList { nodes = nodeList };
-		return nList;
+		return new NodeList { nodes = nodeList };
 	}
 
 	public Node GetNode(int id)

@@ -169,12 +169,12 @@ public class PathFollower : MonoBehaviour
             if (i == currentIdx)
             {
                 Gizmos.color = Color.red;
-                Gizmos.DrawWireSphere((Vector3)posA, 0.3f);
+                Gizmos.DrawWireSphere(posA, 0.3f);
             }
             if(i + 1 == currentIdx)
             {
                 Gizmos.color = Color.red;
-                Gizmos.DrawWireSphere((Vector3)posB, 0.3f);
+                Gizmos.DrawWireSphere(posB, 0.3f);
             }
 
             Gizmos.color = Color.blue;

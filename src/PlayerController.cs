@@ -25,9 +25,7 @@ public class PlayerController : MonoBehaviour
     private void Update()
     {
         // The position is refreshed every frame, pressed or not.
-        Vector2 fingerPos = cam.ScreenToWorldPoint(DalInput.FingerScreenPos());
-
-        this.fingerPos = fingerPos;
+        fingerPos = cam.ScreenToWorldPoint(DalInput.FingerScreenPos());
 
         if(DalInput.IsFingerDown())
     	{

@@ -65,8 +65,8 @@ namespace Pelnelin
                 // Points start at the top and go counter-clockwise around the z axis.
                 Quaternion rot1 = Quaternion.Euler(0, 0, angleRange * i);
                 Quaternion rot2 = Quaternion.Euler(0, 0, angleRange * (i+1));
-                Vector2 point1 = center + (Vector2)(rot1 * ((Vector3)Vector2.up)).normalized * radius;
-                Vector2 point2 = center + (Vector2)(rot2 * ((Vector3)Vector2.up)).normalized * radius;
+                Vector2 point1 = center + (Vector2)(rot1 * Vector2.up).normalized * radius;
+                Vector2 point2 = center + (Vector2)(rot2 * Vector2.up).normalized * radius;
                 Debug.DrawLine(point1,point2, color);   
             }
         }
