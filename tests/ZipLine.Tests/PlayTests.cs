@@ -8,8 +8,8 @@ namespace ZipLine.Tests
     using UnityEngine;
     using Xunit;
 
-    /// <summary>Each game job played as a user would, through typed commands, checked on the screen and the save.</summary>
-    public class JobTests : GameTest
+    /// <summary>Each part of the game played as a user would, through typed commands, checked on the screen and the save.</summary>
+    public class PlayTests : GameTest
     {
         const string Menu = "wait 1.6";
         const string L2Leg1 = "down 1 -0.3;wait 0.1;move 9 0;wait 0.1;move 15 -0.3;wait 0.1;up;wait 0.1;down 20 3;wait 4;up;wait 2";
